@@ -1,0 +1,11 @@
+using System;
+using System.Windows.Forms;
+
+namespace Printfer {
+    internal static class Program {
+        [STAThread]
+        private static void Main() {
+            Application.Run(new FormMain());
+        }
+    }
+}
