@@ -68,14 +68,18 @@ namespace Printfer {
             foreach (var arg in args) {
                 Type argType;
                 OpCode opCode;
+                // C varargs read a float as a double. ILGenerator has no Emit overload for ulong, so
+                // a ulong is loaded as the long of the same bits.
+                var value = arg is float f ? (double) f : arg is ulong u ? unchecked((long) u) : arg;
 
-                if (s_emitOpCodeMap.ContainsKey(arg.GetType())) {
-                    argType = arg.GetType();
+                if (s_emitOpCodeMap.ContainsKey(value.GetType())) {
+                    argType = value.GetType();
                     opCode = s_emitOpCodeMap[argType];
                 }
                 else {
                     argType = typeof(int);
                     opCode = OpCodes.Ldc_I4;
+                    value = unchecked((int) Convert.ToInt64(value));
                 }
 
                 // If ILGenerator has no Emit overload for (OpCode, argType), ArgumentException is
@@ -86,9 +90,9 @@ namespace Printfer {
                     throw new ArgumentException();
                 }
                 _ = methodInfo.Invoke(ilGenerator, new object[]
-                        {opCode, arg});
-                // The vararg call signature takes the argument's runtime type, not argType.
-                list.Add(arg.GetType());
+                        {opCode, value});
+                // The vararg call signature takes the type of the value as loaded.
+                list.Add(value.GetType());
             }
 
             ilGenerator.EmitCall(OpCodes.Call, _snwprintfMethod, list.ToArray());
