@@ -20,7 +20,7 @@ namespace Printfer {
         private System.Windows.Forms.DataGridViewComboBoxColumn ColumnType;
         private System.Windows.Forms.DataGridViewTextBoxColumn ColumnValue;
         private System.Windows.Forms.ContextMenuStrip contextMenuStripMain;
-        private System.Windows.Forms.ToolStripMenuItem aboutaToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem aboutToolStripMenuItem;
 
         protected override void Dispose(bool disposing) {
             if (disposing && (this.components != null)) {
@@ -49,7 +49,7 @@ namespace Printfer {
             this.textBoxOutput = new System.Windows.Forms.TextBox();
             this.label3 = new System.Windows.Forms.Label();
             this.contextMenuStripMain = new System.Windows.Forms.ContextMenuStrip(this.components);
-            this.aboutaToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.aboutToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.splitContainer1.Panel1.SuspendLayout();
             this.splitContainer1.Panel2.SuspendLayout();
             this.splitContainer1.SuspendLayout();
@@ -177,15 +177,15 @@ namespace Printfer {
             // contextMenuStripMain
             // 
             this.contextMenuStripMain.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.aboutaToolStripMenuItem});
+            this.aboutToolStripMenuItem});
             this.contextMenuStripMain.Name = "contextMenuStripMain";
             resources.ApplyResources(this.contextMenuStripMain, "contextMenuStripMain");
             // 
-            // aboutaToolStripMenuItem
+            // aboutToolStripMenuItem
             // 
-            this.aboutaToolStripMenuItem.Name = "aboutaToolStripMenuItem";
-            resources.ApplyResources(this.aboutaToolStripMenuItem, "aboutaToolStripMenuItem");
-            this.aboutaToolStripMenuItem.Click += new System.EventHandler(this.aboutaToolStripMenuItem_Click);
+            this.aboutToolStripMenuItem.Name = "aboutToolStripMenuItem";
+            resources.ApplyResources(this.aboutToolStripMenuItem, "aboutToolStripMenuItem");
+            this.aboutToolStripMenuItem.Click += new System.EventHandler(this.aboutToolStripMenuItem_Click);
             // 
             // FormMain
             // 
@@ -325,7 +325,7 @@ namespace Printfer {
             row.ErrorText = null;
         }
 
-        private void aboutaToolStripMenuItem_Click(object sender, EventArgs e) {
+        private void aboutToolStripMenuItem_Click(object sender, EventArgs e) {
             MessageBoxUtil.ShowAboutDialog();
         }
     }
