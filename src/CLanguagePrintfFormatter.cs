@@ -31,8 +31,7 @@ namespace Printfer {
         private static readonly Dictionary<Type, OpCode> s_emitOpCodeMap;
 
         static CLanguagePrintfFormatter() {
-            s_emitOpCodeMap = new Dictionary<Type, OpCode
-              > {
+            s_emitOpCodeMap = new Dictionary<Type, OpCode> {
                 [typeof(long)] = OpCodes.Ldc_I8,
                 [typeof(ulong)] = OpCodes.Ldc_I8,
                 [typeof(float)] = OpCodes.Ldc_R4,

@@ -214,8 +214,7 @@ namespace Printfer {
         /// cell value.
         /// </summary>
         static FormMain() {
-            s_typeMap = new Dictionary<string, Type
-              >();
+            s_typeMap = new Dictionary<string, Type>();
             s_typeMap["bool"] = typeof(bool);
             s_typeMap["byte"] = typeof(byte);
             s_typeMap["sbyte"] = typeof(sbyte);
