@@ -98,7 +98,7 @@ namespace Printfer {
             ilGenerator.Emit(OpCodes.Ret);
 
             // The return value is ignored, and the text is read from the builder.
-            _ = (int) dynamicMethod.Invoke(null, new object[]
+            _ = dynamicMethod.Invoke(null, new object[]
                         {sb});
 
             return sb.ToString();
