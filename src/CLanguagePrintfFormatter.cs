@@ -63,7 +63,7 @@ namespace Printfer {
             ilGenerator.Emit(OpCodes.Ldc_I4, sb.Capacity);
             ilGenerator.Emit(OpCodes.Ldstr, format);
 
-            var list = new List<Type>();
+            var varargTypes = new List<Type>();
             foreach (var arg in args) {
                 Type argType;
                 OpCode opCode;
@@ -91,10 +91,10 @@ namespace Printfer {
                 _ = methodInfo.Invoke(ilGenerator, new object[]
                         {opCode, value});
                 // The vararg call signature takes the type of the value as loaded.
-                list.Add(value.GetType());
+                varargTypes.Add(value.GetType());
             }
 
-            ilGenerator.EmitCall(OpCodes.Call, _snwprintfMethod, list.ToArray());
+            ilGenerator.EmitCall(OpCodes.Call, _snwprintfMethod, varargTypes.ToArray());
             ilGenerator.Emit(OpCodes.Ret);
 
             // The return value is ignored, and the text is read from the builder.
