@@ -9,11 +9,11 @@ namespace Printfer {
     /// </summary>
     public static class MessageBoxUtil {
         public static void ShowInformationDialog(string message) {
-            _ = MessageBox.Show(message, MessageBoxUtil_Custom.CaptionInformation, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+            _ = MessageBox.Show(message, MessageBoxUtil_Custom.CaptionInformation, MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
         public static void ShowErrorDialog(string message) {
-            _ = MessageBox.Show(message, MessageBoxUtil_Custom.CaptionError, MessageBoxButtons.OK, MessageBoxIcon.Hand);
+            _ = MessageBox.Show(message, MessageBoxUtil_Custom.CaptionError, MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
         public static DialogResult ShowOKCancelDialog(string message) {
@@ -36,7 +36,7 @@ namespace Printfer {
 
         public static void ShowAboutDialog() {
             var assembly = Assembly.GetExecutingAssembly();
-            _ = MessageBox.Show(string.Format(MessageBoxUtil_Custom.MessageVersionFormat, GetAttribute<AssemblyProductAttribute>(assembly).Product, GetAttribute<AssemblyFileVersionAttribute>(assembly).Version, GetAttribute<AssemblyCopyrightAttribute>(assembly).Copyright), MessageBoxUtil_Custom.CaptionVersion, MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+            _ = MessageBox.Show(string.Format(MessageBoxUtil_Custom.MessageVersionFormat, GetAttribute<AssemblyProductAttribute>(assembly).Product, GetAttribute<AssemblyFileVersionAttribute>(assembly).Version, GetAttribute<AssemblyCopyrightAttribute>(assembly).Copyright), MessageBoxUtil_Custom.CaptionVersion, MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
 
         /// <summary>
